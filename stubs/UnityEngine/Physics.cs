@@ -73,7 +73,6 @@ namespace UnityEngine
 
 	public enum PhysicMaterialCombine
 	{
-		Average,
 		Minimum
 	}
 
