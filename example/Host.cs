@@ -59,8 +59,8 @@ public static class Host
 			case "untouch":
 			case "bump":
 			case "unbump":
-				GameObject a = Live(words[1]);
-				GameObject b = Live(words[2]);
+				GameObject a = GameObject.Find(words[1]);
+				GameObject b = GameObject.Find(words[2]);
 				if (a == null || b == null)
 					Console.WriteLine("no active object " + (a == null ? words[1] : words[2]));
 				else
@@ -102,11 +102,6 @@ public static class Host
 			Engine.Frame();
 	}
 
-	static GameObject Live(string name)
-	{
-		return Engine.scene.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-	}
-
 	/// <summary>A UI button: the first active script that has the public method METHOD.</summary>
 	static void Click(string method)
 	{
@@ -144,7 +139,7 @@ public static class Host
 
 	static void Play(string name, string clip, float speed)
 	{
-		GameObject target = Live(name);
+		GameObject target = GameObject.Find(name);
 		new AnimationPackage { animationTarget = target, animationName = clip, normalizedAnimationSpeed = speed }.Play();
 		Animation animation = target?.GetComponent<Animation>();
 		if (animation != null && animation.IsPlaying(clip))
@@ -156,7 +151,7 @@ public static class Host
 	/// <summary>The object's active flag, position, and the public members its components' classes declare.</summary>
 	static void Show(string name)
 	{
-		GameObject go = Live(name) ?? Engine.scene.FirstOrDefault(o => o.name == name);
+		GameObject go = GameObject.Find(name) ?? Engine.scene.FirstOrDefault(o => o.name == name);
 		if (go == null)
 		{
 			Console.WriteLine("no object " + name);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,7 +39,7 @@ public abstract class Game
 
 	protected static T Find<T>(string name) where T : Component
 	{
-		return Engine.scene.First(go => go.name == name && go.activeInHierarchy).GetComponent<T>();
+		return GameObject.Find(name).GetComponent<T>();
 	}
 
 	protected static bool Shown(string name)

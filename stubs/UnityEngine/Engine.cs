@@ -47,7 +47,6 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.kept)
 					Object.Destroy(go);
 			Remove();
-			contacts.RemoveAll(c => c[0].destroyed || c[1].destroyed);
 			Application.loadedLevel = level;
 			build(level);
 			Console.WriteLine("level " + level + " loaded");
