@@ -243,7 +243,7 @@ public class EnemyController : MonoBehaviour
                 {
                     anim.Play("Attack1");
                     playerMovement.anim.Play("Land " + playerMovement.Animal);
-                    playerMovement.rb.AddForce(playerMovement.rb.position - (transform.position - playerMovement.rb.position).normalized * 50);
+                    playerMovement.rb.AddForce((playerMovement.rb.position - transform.position).normalized * 50);
                     // Contact drains 500 health per second. For example, 0.2 s of contact costs
                     // 100. Health is clamped at zero.
                     playerMovement.playerHealth -= 500 * Time.deltaTime;

@@ -179,13 +179,13 @@ public class GameController : MonoBehaviour
 
 		if (gameState == GameState.Wait) {
 			// Thresholds: 3 stars need the full max score within LevelTime plus spawn time; 2
-			// stars need two thirds of the score and a third less time; 1 star needs half the
-			// score and half less time. Integer division rounds the score cut-offs.
+			// stars need two thirds of the score within a third of LevelTime more; 1 star needs half
+			// the score within half of LevelTime more. Integer division rounds the score cut-offs.
 			if ((score >= maxScoreCount)&&(time <= LevelTime + WaitingForEnemyTime)) {
 				stars = 3;
-			} else if ((score >= (maxScoreCount- (maxScoreCount / 3)))&&(time <= (LevelTime + WaitingForEnemyTime) - (LevelTime / 3))) {
+			} else if ((score >= (maxScoreCount- (maxScoreCount / 3)))&&(time <= (LevelTime + WaitingForEnemyTime) + (LevelTime / 3))) {
 				stars = 2;
-			} else if ((score >= (maxScoreCount - (maxScoreCount / 2)))&&(time <= (LevelTime + WaitingForEnemyTime) - (LevelTime / 2))) {
+			} else if ((score >= (maxScoreCount - (maxScoreCount / 2)))&&(time <= (LevelTime + WaitingForEnemyTime) + (LevelTime / 2))) {
 				stars = 1;
 			} else {
 				stars = 0;
@@ -334,9 +334,9 @@ public class GameController : MonoBehaviour
 		player.rb.isKinematic = false;
 
 		player.anim.Play ();
-		// Only the first Enemy-tagged object resumes its animation; others stay stopped.
-		if (GameObject.Find ("Enemy") != null) {
-			EnemyController ec = (EnemyController)GameObject.FindGameObjectWithTag ("Enemy").GetComponent (typeof(EnemyController));
+		// Every Enemy-tagged object resumes its animation.
+		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag ("Enemy")) {
+			EnemyController ec = (EnemyController)enemy.GetComponent (typeof(EnemyController));
 			ec.anim.Play ();
 		}
 		

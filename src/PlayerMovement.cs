@@ -45,6 +45,7 @@ public class PlayerMovement : MonoBehaviour {
 	float r;
 	float distanceToGround;
 	public RaycastHit hit;
+	RaycastHit groundHit;
 	Vector3 positionR;
 	public bool isGrounded;
 	public string Animal;
@@ -156,10 +157,10 @@ public class PlayerMovement : MonoBehaviour {
 			
 			if (move == true) {
 				if (isGrounded) {		
-					if (speed <= 1.1) {
+					if (speed <= 1.1f) {
 						anim.CrossFade ("Walk " + Animal, 0.2f);
 					}
-					if (speed > 1.1) {
+					if (speed > 1.1f) {
 						anim.CrossFade ("Run " + Animal, 0.2f);
 					}
 				}
@@ -256,7 +257,8 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		// Cast starts 0.01 above the pivot so it does not begin inside the floor.
 		positionR = new Vector3 (transform.position.x, transform.position.y + 0.01f, transform.position.z);
-		if (Physics.Raycast (positionR, -Vector3.up, out hit)) {
+		if (Physics.Raycast (positionR, -Vector3.up, out groundHit)) {
+			hit = groundHit;
 			// Only Block and Lava_Block set grounded; over an enemy the grounded flag keeps its
 			// last value.
 			if ((hit.collider.gameObject.tag == "Block")||(hit.collider.gameObject.tag == "Lava_Block")){
@@ -354,8 +356,8 @@ public class PlayerMovement : MonoBehaviour {
 			gameController.PlaySound (gameController.pickUp_powerUp, transform.position);
 			Destroy (col.gameObject);
 			gameController.score += powerUpScore;
-			// Uses the last ground raycast hit; if no raycast has hit yet, hit.collider is null
-			// and this throws.
+			// Uses the last raycast that hit, so over a gap it is the ground the player left; if
+			// no raycast has hit yet, hit.collider is null and this throws.
 			flyDistance = hit.collider.gameObject.transform.position.y + 5;
 			gameController.timePowerFly = 15;
 		}

@@ -48,6 +48,7 @@ public class LevelTests : Game
 		Assert.True(player.rb.velocity.y < -5);
 
 		Assert.InRange(Moved("OnButtonRight").x, 1, 1.2f);
+		Assert.Equal("Walk Cat", player.anim.playing);
 		Assert.InRange(Moved("OnButtonLeft").x, -1.2f, -1);
 		Assert.InRange(Moved("OnButtonUp").z, 1, 1.2f);
 		Assert.InRange(Moved("OnButtonDown").z, -1.2f, -1);
@@ -65,7 +66,9 @@ public class LevelTests : Game
 		Assert.False(Find<Image>("imageKeys").enabled);
 		Assert.Equal("sound pickUp_key\n", Run("touch Cat item_Key"));
 		Assert.True(game.hasKey && Find<Image>("imageKeys").enabled);
-		Run("touch Cat item_Star", "touch Cat item_Apple", "touch Cat item_Juice", "touch Cat item_Duck");
+		Run("touch Cat item_Star", "touch Cat item_Apple", "touch Cat item_Juice");
+		player.transform.position = new Vector3(0, 0, 15);
+		Run("wait 0.02", "touch Cat item_Duck");
 		Assert.Equal(10 + 50 + 100 + 3 * 20, game.score);
 		Assert.Equal(2, player.speed);
 		Assert.Equal("10", Find<Text>("juiceText").text);
@@ -109,8 +112,10 @@ public class LevelTests : Game
 
 	[Theory]
 	[InlineData(270, 63, 3)]
-	[InlineData(180, 43, 2)]
-	[InlineData(135, 33, 1)]
+	[InlineData(270, 64, 2)]
+	[InlineData(180, 83, 2)]
+	[InlineData(135, 93, 1)]
+	[InlineData(135, 94, 0)]
 	[InlineData(134, 33, 0)]
 	public void StarsComeFromScoreAndTime(int score, float time, int stars)
 	{
@@ -170,7 +175,12 @@ public class LevelTests : Game
 		Assert.Equal(2, enemy.damageCount);
 		Assert.Equal(2, enemy.slider.value);
 
-		Run("wait 2", "bump Enemy Cat", "wait 0.3");
+		Run("wait 2");
+		player.transform.position = new Vector3(8, 0, 0);
+		enemy.transform.position = new Vector3(6, 0, 0);
+		Run("bump Enemy Cat");
+		Assert.InRange(player.rb.velocity.x, 0.99f, 1.01f);
+		Run("wait 0.3");
 		Assert.Contains("sound level_Failed", Run("wait 1"));
 		Assert.Equal(0, player.playerHealth);
 	}
