@@ -45,7 +45,6 @@ public class PlayerMovement : MonoBehaviour {
 	float r;
 	float distanceToGround;
 	public RaycastHit hit;
-	RaycastHit groundHit;
 	Vector3 positionR;
 	public bool isGrounded;
 	public string Animal;
@@ -257,6 +256,7 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		// Cast starts 0.01 above the pivot so it does not begin inside the floor.
 		positionR = new Vector3 (transform.position.x, transform.position.y + 0.01f, transform.position.z);
+		RaycastHit groundHit;
 		if (Physics.Raycast (positionR, -Vector3.up, out groundHit)) {
 			hit = groundHit;
 			// Only Block and Lava_Block set grounded; over an enemy the grounded flag keeps its
