@@ -28,7 +28,7 @@ public class AdMobManager : MonoBehaviour {
         if (!created)
         {
             // this is the first instance - make it persist
-            DontDestroyOnLoad(this.gameObject.transform.gameObject);
+            DontDestroyOnLoad(this.gameObject);
             created = true;
         }
         else

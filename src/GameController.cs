@@ -330,13 +330,13 @@ public class GameController : MonoBehaviour
 		PlaySound(button, transform.position);
 		// Pause froze the player with isKinematic and anim.Stop; this reverses it before state
 		// returns to InProgress.
-		PlayerMovement player = (PlayerMovement)GameObject.FindGameObjectWithTag ("Player").GetComponent(typeof(PlayerMovement));
+		PlayerMovement player = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerMovement>();
 		player.rb.isKinematic = false;
 
 		player.anim.Play ();
 		// Every Enemy-tagged object resumes its animation.
 		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag ("Enemy")) {
-			EnemyController ec = (EnemyController)enemy.GetComponent (typeof(EnemyController));
+			EnemyController ec = enemy.GetComponent<EnemyController> ();
 			ec.anim.Play ();
 		}
 		

@@ -9,7 +9,7 @@ public class PerlinGenerator : LevelGenerator {
 		var seed = Random.value;
 		for( int x = 0; x < levelWidth; x++ )
 		{
-			var  noise = Mathf.PerlinNoise( (float)x/(float)levelHeight, seed );
+			var  noise = Mathf.PerlinNoise( (float)x/levelHeight, seed );
 			// Cells from columnHeight down are solid. With height 10 and noise 0.5 this gives 4,
 			// so y runs from 4 to 9.
 			var  columnHeight = (int)( noise*levelHeight-2 )+1;

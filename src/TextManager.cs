@@ -103,7 +103,7 @@ public class TextManager : MonoBehaviour {
 	{		
 		// Star objects read startStars from the TextScore instance, so stars appear only after the
 		// score count-up.
-		TextManager textManager = (TextManager)GameObject.Find ("TextScore").GetComponent (typeof(TextManager));
+		TextManager textManager = GameObject.Find ("TextScore").GetComponent<TextManager> ();
 		if (textManager.startStars) {
 			// The counter starts at 3: star 2 shows after 1 s and star 3 after 2 s.
 			starsCounter -= Time.deltaTime;

@@ -73,7 +73,7 @@ namespace UnityEngine
 			return components.OfType<T>().FirstOrDefault();
 		}
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			return components.FirstOrDefault(type.IsInstanceOfType);
 		}
