@@ -131,7 +131,7 @@ public class EnemyController : MonoBehaviour
                     anim.Stop();
 					if(damageCount <= 0)
 					{
-                        gameController.score += 15;
+                        gameController.score += playerMovement.killEnemyScore;
 						enemyState = EnemyState.Death;
 					}
 					else
