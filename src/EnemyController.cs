@@ -18,7 +18,7 @@ public class EnemyController : MonoBehaviour
     public Canvas canvas;
 	public int countSpawns;
 	public float timeToNextSpawn;
-    float timeS;
+    float startTimeToNextSpawn;
 
     public enum EnemyState
     {
@@ -30,7 +30,7 @@ public class EnemyController : MonoBehaviour
     }
     public EnemyState enemyState;
 	public int damageCount;
-    int damageC;
+    int startDamageCount;
     bool playerInSight = true;
     NavMeshPath path;
     bool hasFoundPath;
@@ -47,8 +47,8 @@ public class EnemyController : MonoBehaviour
 
     void Start()
     {
-        damageC = damageCount;
-        timeS = timeToNextSpawn;
+        startDamageCount = damageCount;
+        startTimeToNextSpawn = timeToNextSpawn;
         // The canvas is moved out of this object's hierarchy. It is positioned by hand each frame
         // and must be hidden separately when this object goes.
         canvas.transform.SetParent(GameObject.Find("Enemies").transform);
@@ -205,8 +205,8 @@ public class EnemyController : MonoBehaviour
 						gameObject.GetComponentInChildren<Renderer>().enabled = true;
                         nav.enabled = true;
 						// Health and timer are restored from the values saved in Start.
-						damageCount = damageC;
-						timeToNextSpawn = timeS;
+						damageCount = startDamageCount;
+						timeToNextSpawn = startTimeToNextSpawn;
 						countSpawns--;
 						slider.maxValue = damageCount;
 						slider.value = damageCount;

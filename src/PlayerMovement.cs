@@ -42,10 +42,10 @@ public class PlayerMovement : MonoBehaviour {
 	/// <summary>
 	/// Target yaw in degrees set by the direction buttons; the body turns toward it smoothly.
 	/// </summary>
-	float r;
+	float targetYaw;
 	float distanceToGround;
 	public RaycastHit hit;
-	Vector3 positionR;
+	Vector3 rayOrigin;
 	public bool isGrounded;
 	public string Animal;
 	private bool isRolling;
@@ -81,7 +81,7 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		
 		directInput = DirectInput.Null;
-		r = 90f;
+		targetYaw = 90f;
 		matF = new PhysicMaterial ();
 	}
 	void FixedUpdate () {
@@ -151,7 +151,7 @@ public class PlayerMovement : MonoBehaviour {
 			
 			CheckIsGrounded ();
 			
-			Quaternion targetRotation = Quaternion.Euler (0, r, 0);
+			Quaternion targetRotation = Quaternion.Euler (0, targetYaw, 0);
 			rb.rotation = Quaternion.Slerp (rb.rotation, targetRotation, Time.deltaTime * rSpeed);
 			
 			if (move == true) {
@@ -255,9 +255,9 @@ public class PlayerMovement : MonoBehaviour {
 			rb.isKinematic = true;
 		}
 		// Cast starts 0.01 above the pivot so it does not begin inside the floor.
-		positionR = new Vector3 (transform.position.x, transform.position.y + 0.01f, transform.position.z);
+		rayOrigin = new Vector3 (transform.position.x, transform.position.y + 0.01f, transform.position.z);
 		RaycastHit groundHit;
-		if (Physics.Raycast (positionR, -Vector3.up, out groundHit)) {
+		if (Physics.Raycast (rayOrigin, -Vector3.up, out groundHit)) {
 			hit = groundHit;
 			// Only Block and Lava_Block set grounded; over an enemy the grounded flag keeps its
 			// last value.
@@ -404,19 +404,19 @@ public class PlayerMovement : MonoBehaviour {
 		move = false;
 	}
 	public void OnButtonLeft(){
-		r = -90f;
+		targetYaw = -90f;
 		move = true;
 	}
 	public void OnButtonRight(){
-		r = 90f;
+		targetYaw = 90f;
 		move = true;
 	}
 	public void OnButtonUp(){
-		r = 0;
+		targetYaw = 0;
 		move = true;
 	}
 	public void OnButtonDown(){
-		r = 180;
+		targetYaw = 180;
 		move = true;
 	}
 }
